@@ -19,8 +19,8 @@ namespace FenroTia.ConfigFiles
         string aircraftName;
         FileInfo fileName;
         /// <summary>
-        /// Every line except the first, in file order and comments included; WriteCfg writes the
-        /// file back from this list.
+        /// Every line, in file order and comments included; WriteCfg writes the file back from this
+        /// list.
         /// </summary>
         List<string> body;
         public FileInfo ChecklistFile;
@@ -40,8 +40,6 @@ namespace FenroTia.ConfigFiles
             // unless a BOM says otherwise; WriteCfg writes back in the default encoding.
             using (StreamReader sr = new StreamReader(fileName.FullName, Encoding.Default, true))
             {
-                // The first line is read and discarded, so it is neither parsed nor kept in body.
-                sr.ReadLine();
                 string line;
                 while ((line = sr.ReadLine()) != null)
                 {
