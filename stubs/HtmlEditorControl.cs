@@ -30,10 +30,15 @@ namespace MSDN.Html.Editor
 
         public void LoadFromFile(string path)
         {
-            editor.Text = File.ReadAllText(path);
-            // The caret starts where the page's content ends.
-            int end = editor.Text.IndexOf("</body>", StringComparison.OrdinalIgnoreCase);
-            editor.Select(end < 0 ? editor.TextLength : end, 0);
+            SetHtml(File.ReadAllText(path));
+        }
+
+        /// <summary>Replaces the page; the caret goes where its content ends.</summary>
+        void SetHtml(string html)
+        {
+            editor.Text = html;
+            int end = html.IndexOf("</body>", StringComparison.OrdinalIgnoreCase);
+            editor.Select(end < 0 ? html.Length : end, 0);
         }
 
         public void SaveToFile(string path)
@@ -81,7 +86,9 @@ namespace MSDN.Html.Editor
                 return;
             string newTag = BodyAttribute(attribute).Replace(match.Value, "");
             newTag = newTag.Insert(5, " " + attribute + "=\"#" + (color.ToArgb() & 0xFFFFFF).ToString("X6") + "\"");
+            int caret = editor.SelectionStart;
             editor.Text = editor.Text.Remove(match.Index, match.Length).Insert(match.Index, newTag);
+            editor.Select(caret > match.Index ? caret + newTag.Length - match.Length : caret, 0);
         }
 
         /// <summary>The page's text without its tags; set, it replaces the page's body.</summary>
@@ -96,7 +103,7 @@ namespace MSDN.Html.Editor
             {
                 string text = WebUtility.HtmlEncode(value ?? "");
                 Match match = body.Match(editor.Text);
-                editor.Text = match.Success ? editor.Text.Remove(match.Groups[2].Index, match.Groups[2].Length).Insert(match.Groups[2].Index, text) : text;
+                SetHtml(match.Success ? editor.Text.Remove(match.Groups[2].Index, match.Groups[2].Length).Insert(match.Groups[2].Index, text) : text);
             }
         }
 
@@ -130,7 +137,7 @@ namespace MSDN.Html.Editor
                 dialog.Controls.Add(source);
                 dialog.Controls.Add(ok);
                 if (dialog.ShowDialog(this) == DialogResult.OK && !readOnly)
-                    editor.Text = source.Text;
+                    SetHtml(source.Text);
             }
         }
     }

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using FenroTia.ConfigFiles;
 using Xunit;
@@ -102,6 +101,7 @@ namespace FenroTia.Tests
             {
                 session.Connect();
                 TextBox pad = session.Get<TextBox>("tbText");
+                // The user presses x: WM_KEYDOWN, then WM_CHAR.
                 Message keyDown = Message.Create(pad.Handle, 0x0100, (IntPtr)Keys.X, IntPtr.Zero);
                 pad.WindowTarget.OnMessage(ref keyDown);
                 Message character = Message.Create(pad.Handle, 0x0102, (IntPtr)'x', IntPtr.Zero);
