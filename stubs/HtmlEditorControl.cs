@@ -58,25 +58,17 @@ namespace MSDN.Html.Editor
 
         public Color BodyBackColor
         {
-            get { return GetBodyColor("bgcolor"); }
             set { SetBodyColor("bgcolor", value); }
         }
 
         public Color BodyForeColor
         {
-            get { return GetBodyColor("text"); }
             set { SetBodyColor("text", value); }
         }
 
         static Regex BodyAttribute(string name)
         {
             return new Regex(@"\s+" + name + @"\s*=\s*(""[^""]*""|'[^']*'|[^\s>]+)", RegexOptions.IgnoreCase);
-        }
-
-        Color GetBodyColor(string attribute)
-        {
-            Match match = BodyAttribute(attribute).Match(bodyTag.Match(editor.Text).Value);
-            return match.Success ? ColorTranslator.FromHtml(match.Groups[1].Value.Trim('"', '\'')) : Color.Empty;
         }
 
         void SetBodyColor(string attribute, Color color)

@@ -8,9 +8,7 @@ namespace FenroTia.Tests
     {
         static string Folder(string cfg)
         {
-            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "B737")).FullName;
-            File.WriteAllText(Path.Combine(folder, "aircraft.cfg"), cfg);
-            return folder;
+            return SimSession.AircraftFolder("aircraft.cfg", cfg).FullName;
         }
 
         [Fact]

@@ -11,9 +11,7 @@ namespace FenroTia.Tests
     {
         static DirectoryInfo AircraftFolder()
         {
-            DirectoryInfo folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "B737"));
-            File.WriteAllText(Path.Combine(folder.FullName, "aircraft.cfg"), "[fltsim.0]\r\ntitle=Boeing\r\ntexture=\r\n");
-            return folder;
+            return SimSession.AircraftFolder("aircraft.cfg", "[fltsim.0]\r\ntitle=Boeing\r\ntexture=\r\n");
         }
 
         static void Click(Form form, string button)

@@ -155,8 +155,7 @@ namespace FenroTia.Tests
         [Fact]
         public void TheLoadedAircraftsSimCfgIsRead()
         {
-            DirectoryInfo folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "B737"));
-            File.WriteAllText(Path.Combine(folder.FullName, "sim.cfg"), "kb_checklists=B737_check\r\n[fltsim.0]\r\ntitle=Boeing\r\ntexture=\r\n");
+            DirectoryInfo folder = SimSession.AircraftFolder("sim.cfg", "kb_checklists=B737_check\r\n[fltsim.0]\r\ntitle=Boeing\r\ntexture=\r\n");
             File.WriteAllText(Path.Combine(folder.FullName, "B737_check.htm"), "<html></html>");
             using (SimSession session = new SimSession("title Boeing", "aircraft " + Path.Combine(folder.FullName, "B737.air")))
             {

@@ -126,6 +126,14 @@ namespace FenroTia.Tests
             timer.Start();
         }
 
+        /// <summary>Makes an aircraft folder B737 in a new temporary folder, holding one configuration file.</summary>
+        public static DirectoryInfo AircraftFolder(string cfgName, string cfg)
+        {
+            DirectoryInfo folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "B737"));
+            File.WriteAllText(Path.Combine(folder.FullName, cfgName), cfg);
+            return folder;
+        }
+
         /// <summary>GETs the page that MainDialog serves, pumping the form's messages meanwhile.</summary>
         public static string GetPage()
         {
