@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using System.Windows.Forms;
 using FenroTia.Kneepad;
 using MSDN.Html.Editor;
