@@ -766,6 +766,8 @@ namespace FenroTia
             }
             catch (Exception)
             {
+                closeConnection();
+                throw;
             }
         }
         private void simconnect_OnRecvEvent(SimConnect sender, SIMCONNECT_RECV_EVENT recEvent)
