@@ -1,5 +1,3 @@
-using FenroTia.ConfigFiles;
-
 namespace FenroTia
 {
     partial class MainDialog

@@ -6,13 +6,9 @@ using System.Windows.Forms;
 using LockheedMartin.Prepar3D.SimConnect;
 using System.Net;
 using System.Diagnostics;
-using System.Reflection;
-using Microsoft.Win32;
 using FenroTia.ConfigFiles;
-using System.Runtime.CompilerServices;
 using FenroTia.Kneepad;
 using FenroTia.Webserver;
-using System.Text.RegularExpressions;
 
 namespace FenroTia
 {
