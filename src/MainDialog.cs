@@ -187,7 +187,7 @@ namespace FenroTia
             ctrStrScrollUp = Properties.Settings.Default.ctrStrScrollUp;
             ctrStrScrollDown = Properties.Settings.Default.ctrStrScrollDown;
 
-            FormClosing += new FormClosingEventHandler(Form1_FormClosed1);
+            FormClosing += new FormClosingEventHandler(MainDialog_FormClosing);
 
             doubleTapTimer.Tick += new EventHandler(doubleTapTimer_Tick);
             doubleTapTimer.Interval = 150;
@@ -225,7 +225,7 @@ namespace FenroTia
             dingPlayer.Play();
         }
 
-        private void Form1_FormClosed1(object sender, FormClosingEventArgs e)
+        private void MainDialog_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (myServer != null)
                 myServer.Stop();

@@ -23,11 +23,11 @@ namespace FenroTia.Kneepad
         public KneeboardEditor(string kneeboardFile)
         {
             InitializeComponent();
-            this.Load += KneepadEditor_Load;
+            this.Load += KneeboardEditor_Load;
             this.kneeboardFile = kneeboardFile;
         }
 
-        private void KneepadEditor_Load(object sender, EventArgs e)
+        private void KneeboardEditor_Load(object sender, EventArgs e)
         {
             // The path must point to an existing page; the selector creates missing pages before
             // this form opens.
