@@ -177,8 +177,7 @@ namespace FenroTia
             dingTimer.Tick += new EventHandler(dingTimer_Tick);
             dingTimer.Interval = 2000;
 
-            Stream str = Properties.Resources.ding;
-            dingPlayer = new SoundPlayer(str);
+            dingPlayer = new SoundPlayer(Properties.Resources.ding);
 
             nudLines.Value = Properties.Settings.Default.NumLines;
             ctrStrOpenWindow = Properties.Settings.Default.ctrStrOpenWindow;
@@ -238,8 +237,8 @@ namespace FenroTia
 
             Properties.Settings.Default.NumLines = Convert.ToInt32(nudLines.Value);
             Properties.Settings.Default.ctrStrOpenWindow = ctrStrOpenWindow;
-            Properties.Settings.Default.ctrStrCloseWindow = ctrStrCloseWindow; ;
-            Properties.Settings.Default.ctrStrToggleEdit = ctrStrToggleEdit; ;
+            Properties.Settings.Default.ctrStrCloseWindow = ctrStrCloseWindow;
+            Properties.Settings.Default.ctrStrToggleEdit = ctrStrToggleEdit;
             Properties.Settings.Default.ctrStrScrollUp = ctrStrScrollUp;
             Properties.Settings.Default.ctrStrScrollDown = ctrStrScrollDown;
             Properties.Settings.Default.Save();
@@ -1326,8 +1325,7 @@ namespace FenroTia
 
         private void simconnect_OnRecvEventFilename(SimConnect sender, SIMCONNECT_RECV_EVENT_FILENAME recEvent)
         {
-            uint uEventId = recEvent.uEventID;
-            if (uEventId == (uint) EVENTS.AIRCRAFT_LOADED)
+            if (recEvent.uEventID == (uint) EVENTS.AIRCRAFT_LOADED)
             {
                 if (airFile == null)
                 {

@@ -138,14 +138,14 @@ namespace FenroTia.ConfigFiles
             string backupFilename = fileName.FullName + "_LSCPBAK";
             if(File.Exists(backupFilename))
             {
-                File.Delete(fileName.FullName + "_LSCPBAK");
+                File.Delete(backupFilename);
             }
             else
             {
                 if (!File.Exists(fileName + "_orig"))
                     File.Copy(fileName.FullName, fileName.FullName + "_orig");
             }
-            File.Move(fileName.FullName, fileName.FullName + "_LSCPBAK");
+            File.Move(fileName.FullName, backupFilename);
             using (StreamWriter sw = new StreamWriter(fileName.FullName, false, Encoding.Default))
             {
 

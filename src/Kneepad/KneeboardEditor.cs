@@ -6,7 +6,6 @@
  * actions return focus to the editor.
  */
 using System;
-using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 
@@ -56,9 +55,7 @@ namespace FenroTia.Kneepad
                     // chosen image is what gets inserted.
                     if (FileName != "")
                     {
-                        {
-                            htmlEditorControl.InsertImage(FilePath);
-                        }
+                        htmlEditorControl.InsertImage(FilePath);
                     }
                 }
             }
@@ -83,9 +80,8 @@ namespace FenroTia.Kneepad
             {
                 if (theDialog.ShowDialog() == DialogResult.OK)
                 {
-                    Color theColor = theDialog.Color;
                     // Colour changes live only in the editor until Save writes the page.
-                    htmlEditorControl.BodyBackColor = theColor;
+                    htmlEditorControl.BodyBackColor = theDialog.Color;
                 }
             }
             htmlEditorControl.Focus();
@@ -97,8 +93,7 @@ namespace FenroTia.Kneepad
             {
                 if (theDialog.ShowDialog() == DialogResult.OK)
                 {
-                    Color theColor = theDialog.Color;
-                    htmlEditorControl.BodyForeColor = theColor;
+                    htmlEditorControl.BodyForeColor = theDialog.Color;
                 }
             }
             htmlEditorControl.Focus();
